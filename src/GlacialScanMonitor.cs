@@ -106,8 +106,8 @@ namespace GlacialComponents.Controls
 			// TailLength must be non-zero.
 			m_nColorFallOff = 255/m_nTailLength;
 
-			// Draw bar and necessary tail
-			for (int tail = m_nTailLength; tail > 0; tail--) 
+			// Draw bar and necessary tail: tail 0 is the bar itself at full blue
+			for (int tail = m_nTailLength; tail >= 0; tail--) 
 			{
 				// Mirrors tail positions past either edge back inside, the same way the bar itself
 				// bounces.

@@ -139,22 +139,22 @@ namespace GlacialComponents.Controls
 
 			for (int index = 0; index < VisibleRows; index++) 
 			{
-				Rectangle rectItem = new Rectangle(0,0,rectList.Width, ItemHeight);
+				Rectangle rectItem = new Rectangle(rectList.X,rectList.Y+index*ItemHeight,rectList.Width, ItemHeight);
 				if (drawCount == SelectedItem && drawCount == HoverItem) 
 				{
-					ControlPaint.DrawButton(graphicsItemList, rectList, ButtonState.Flat);
+					ControlPaint.DrawButton(graphicsItemList, rectItem, ButtonState.Flat);
 				}
 				else if (drawCount == SelectedItem) 
 				{
-					ControlPaint.DrawButton(graphicsItemList, rectList, ButtonState.Pushed);
+					ControlPaint.DrawButton(graphicsItemList, rectItem, ButtonState.Pushed);
 				}
 				else if (drawCount == HoverItem) 
 				{
-					ControlPaint.DrawButton(graphicsItemList, rectList, ButtonState.Normal);
+					ControlPaint.DrawButton(graphicsItemList, rectItem, ButtonState.Normal);
 				}
 				else 
 				{
-					ControlPaint.DrawButton(graphicsItemList, rectList, ButtonState.Inactive);
+					ControlPaint.DrawButton(graphicsItemList, rectItem, ButtonState.Inactive);
 				}
 
 				drawCount += 1;
