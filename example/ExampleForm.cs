@@ -69,8 +69,10 @@ namespace GlacialComponents.Controls.Example
 				OBSubList.BSLItem item = subList.Items[index];
 				Size sizeItem = new Size(rectList.Width - 4, subList.ItemHeight - 4);
 				Bitmap bmpItem = new Bitmap(sizeItem.Width, sizeItem.Height);
-				Brush brushBackground = (index == subList.SelectedItem) ? new SolidBrush(subList.SelectionColor) : SystemBrushes.Control;
-				subList.DrawItem(bmpItem, sizeItem, item.Text, item.BandImage as Bitmap, item.Alignment, brushBackground);
+				using (Brush brushBackground = new SolidBrush((index == subList.SelectedItem) ? subList.SelectionColor : SystemColors.Control))
+				{
+					subList.DrawItem(bmpItem, sizeItem, item.Text, item.BandImage as Bitmap, item.Alignment, brushBackground);
+				}
 				e.Graphics.DrawImage(bmpItem, 2, row * subList.ItemHeight + 2);
 				bmpItem.Dispose();
 			}
