@@ -119,6 +119,8 @@ namespace GlacialComponents.Controls
 			}
 
 			e.Graphics.DrawImage(bitmapDrawZone,0,0);
+			g.Dispose();
+			bitmapDrawZone.Dispose();
 		}
 
 		#region Translate

@@ -285,6 +285,7 @@ namespace GlacialComponents.Controls
 				if (vBSLScrollBar.Visible) 
 				{
 					vBSLScrollBar.Visible = false;
+					vBSLScrollBar.Value = 0;
 				}
 			}
 			else
@@ -800,10 +801,14 @@ namespace GlacialComponents.Controls
 			}
 			set
 			{
-				// An empty list, or an index at or past the end, clears the selection to -1
-				// without a repaint. Negative values are stored as given.
+				// An empty list, or an index at or past the end, clears the selection to -1,
+				// repainting if something was selected. Negative values are stored as given.
 				if (Count == 0 || value >= Count) 
 				{
+					if (m_SelectedItem != -1) 
+					{
+						ManagedRefresh();
+					}
 					m_SelectedItem = -1;
 				}
 				else 

@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.Drawing;
 using System.Reflection;
 using System.Threading;
@@ -115,6 +116,16 @@ namespace GlacialComponents.Controls.Tests
 				Assert.Equal(255 - tail * 51, bmp.GetPixel(10 - tail, 1).B);
 			}
 			Assert.Equal(0, bmp.GetPixel(11, 1).B);
+
+			// Each paint releases its drawing bitmap: a thousand paints leave memory near where
+			// it was.
+			monitor.Size = new Size(400, 200);
+			long before = Process.GetCurrentProcess().WorkingSet64;
+			for (int i = 0; i < 1000; i++)
+			{
+				monitor.Picture().Dispose();
+			}
+			Assert.True(Process.GetCurrentProcess().WorkingSet64 - before < 100L << 20);
 		}
 	}
 }

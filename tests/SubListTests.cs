@@ -153,6 +153,25 @@ namespace GlacialComponents.Controls.Tests
 				list.PaintOnce();
 				Assert.False(list.Bar.Visible);
 				Assert.Equal(0, list.VScrollPos);
+
+				// Scrolled, emptied, then refilled with items that fit: drawing and clicks start
+				// from the top again.
+				for (int i = 0; i < 6; i++)
+				{
+					list.Items.Add("more " + i);
+				}
+				list.PaintOnce();
+				list.Bar.Value = 6;
+				while (list.Count > 0)
+				{
+					list.Items.Remove(0);
+				}
+				list.PaintOnce();
+				list.Items.Add("new");
+				list.PaintOnce();
+				Assert.Equal(0, list.VScrollPos);
+				list.Press(5);
+				Assert.Equal(0, list.SelectedItem);
 			}
 			finally
 			{
