@@ -135,20 +135,20 @@ namespace GlacialComponents.Controls
 
 			// The scrollbar value is the index of the first visible item, so drawing starts from
 			// that item.
-			int	drawCount = VScrollPos; // start drawing from this one
+			int	itemIndex = VScrollPos; // start drawing from this one
 
 			for (int index = 0; index < VisibleRows; index++) 
 			{
 				Rectangle rectItem = new Rectangle(rectList.X,rectList.Y+index*ItemHeight,rectList.Width, ItemHeight);
-				if (drawCount == SelectedItem && drawCount == HoverItem) 
+				if (itemIndex == SelectedItem && itemIndex == HoverItem) 
 				{
 					ControlPaint.DrawButton(graphicsItemList, rectItem, ButtonState.Flat);
 				}
-				else if (drawCount == SelectedItem) 
+				else if (itemIndex == SelectedItem) 
 				{
 					ControlPaint.DrawButton(graphicsItemList, rectItem, ButtonState.Pushed);
 				}
-				else if (drawCount == HoverItem) 
+				else if (itemIndex == HoverItem) 
 				{
 					ControlPaint.DrawButton(graphicsItemList, rectItem, ButtonState.Normal);
 				}
@@ -157,7 +157,7 @@ namespace GlacialComponents.Controls
 					ControlPaint.DrawButton(graphicsItemList, rectItem, ButtonState.Inactive);
 				}
 
-				drawCount += 1;
+				itemIndex += 1;
 			}
 			return true;
 		}
@@ -656,17 +656,17 @@ namespace GlacialComponents.Controls
 					// equal to Count finds nothing and returns -1.
 					nStartIndex = 0;
 				}
-				int nCount = nStartIndex;
+				int nIndex = nStartIndex;
 		
-				while (nCount < Count)
+				while (nIndex < Count)
 				{
 					// Exact, case-sensitive match. The start index itself is checked, so pass the
 					// last hit plus one to get the next match.
-					if (this[nCount].Text == strItemText) 
+					if (this[nIndex].Text == strItemText) 
 					{
-						return nCount;
+						return nIndex;
 					}
-					nCount++;
+					nIndex++;
 				}
 				return -1;
 			}
